@@ -10,5 +10,11 @@ namespace Lucene.Account
         protected void Page_Load(object sender, EventArgs e)
         {
         }
+
+        // Mono's ChangePassword control shows its success view instead of going to SuccessPageUrl.
+        protected void ChangeUserPassword_ChangedPassword(object sender, EventArgs e)
+        {
+            Response.Redirect(ChangeUserPassword.SuccessPageUrl);
+        }
     }
 }

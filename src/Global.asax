@@ -1,0 +1,1 @@
+<%@ Application Inherits="Lucene.Global" Language="C#" %>

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Lucene.Net.Index;
+using Lucene.Net.Store;
+using Xunit;
+
+// Sample data of src/App_Data/catalog.sql: catalogues 1-3 are OPAC, 4 is not; "laut" stands twice in the title
+// of 3 and once in that of 2; "Belitung" only in a summary row of 1.
+public class CatalogTests
+{
+    private static readonly string IndexPath = Path.Combine(AppContext.BaseDirectory, "../../../../src/App_Data/lucene_index");
+    private readonly Site _site = new Site();
+
+    private async Task<string> Press(string button, string input = "txtSearch", string text = "")
+    {
+        await _site.Get("");
+        return await _site.Post(button, input, text);
+    }
+
+    private Task<string> Search(string text) => Press("btnSearch", "txtSearch", text);
+
+    private static int IndexedRows()
+    {
+        using var dir = FSDirectory.Open(IndexPath);
+        using var reader = DirectoryReader.Open(dir);
+        return reader.NumDocs;
+    }
+
+    [Fact]
+    public async Task SearchListsTheCatalogueWithItsDetails()
+    {
+        await Press("btnFullIndex");
+        var page = await Search("pelangi");
+        foreach (var cell in new[] { "Laskar Pelangi", "Andrea Hirata", "Bentang Pustaka", "Yogyakarta", "2005", "Monograf" })
+            Assert.Contains("<td>" + cell + "</td>", page);
+    }
+
+    [Fact]
+    public async Task FullIndexRebuildsTheIndexAndLogsProgress()
+    {
+        await Press("btnDeleteIndex", "txtCatalogId", "1");
+        var page = await Press("btnFullIndex");
+        Assert.Contains("console.log('progress : 1 - 6 , total data : 6');", page);
+        Assert.Equal(6, IndexedRows());
+        Assert.Contains("Laskar Pelangi", await Search("pelangi"));
+    }
+
+    [Fact]
+    public async Task AddIndexBringsBackADeletedCatalogue()
+    {
+        await Press("btnFullIndex");
+        await Press("btnDeleteIndex", "txtCatalogId", "1");
+        await Press("btnAddIndex", "txtCatalogId", "1");
+        Assert.Contains("Laskar Pelangi", await Search("pelangi"));
+    }
+
+    [Fact]
+    public async Task DeleteIndexHidesOnlyThatCatalogue()
+    {
+        await Press("btnFullIndex");
+        await Press("btnDeleteIndex", "txtCatalogId", "2");
+        var page = await Search("laut");
+        Assert.DoesNotContain("Lelaki Tua dan Laut", page);
+        Assert.Contains("Laut Bercerita: Laut dan Kita", page);
+    }
+
+    [Fact]
+    public async Task OnlyOpacTitleRowsAreShownMostMatchesFirst()
+    {
+        await Press("btnFullIndex");
+        await Press("btnAddIndex", "txtCatalogId", "4");
+        Assert.DoesNotContain("Ronggeng", await Search("ronggeng"));
+        Assert.DoesNotContain("Laskar Pelangi", await Search("belitung"));
+        var page = await Search("laut");
+        Assert.True(page.IndexOf("Laut Bercerita") < page.IndexOf("Lelaki Tua dan Laut"), "more matches first");
+    }
+
+    [Fact]
+    public async Task AddingAnIndexedCatalogueDoesNotDuplicateIt()
+    {
+        await Press("btnFullIndex");
+        await Press("btnAddIndex", "txtCatalogId", "1");
+        Assert.Equal(6, IndexedRows());
+    }
+
+    [Fact]
+    public async Task BlankSearchOrMissingIndexShowsNoRows()
+    {
+        await Press("btnFullIndex");
+        Assert.DoesNotContain("<td>", await Search(""));
+        System.IO.Directory.Delete(IndexPath, true);
+        Assert.DoesNotContain("<td>", await Search("laut"));
+    }
+}
