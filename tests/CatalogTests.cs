@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Lucene.Net.Index;
 using Lucene.Net.Store;
@@ -25,6 +26,15 @@ public class CatalogTests
         using var dir = FSDirectory.Open(IndexPath);
         using var reader = DirectoryReader.Open(dir);
         return reader.NumDocs;
+    }
+
+    [Fact]
+    public async Task TheMasterLinksToAboutAndHome()
+    {
+        var about = Regex.Match(await _site.Get(""), "id=\"ctl00_HeadAboutLink\" href=\"([^\"]*)\"").Groups[1].Value;
+        Assert.Contains("<h2>About</h2>", await _site.Get(about));
+        var home = Regex.Match(_site.Page, "id=\"ctl00_HeadHomeLink\" href=\"([^\"]*)\"").Groups[1].Value;
+        Assert.Contains("btnSearch", await _site.Get(home));
     }
 
     [Fact]
