@@ -32,7 +32,7 @@ namespace Lucene
         {
             var r = LuceneSearch.Search(this.txtSearch.Text, "Value");
             var myInClause = new[] { "240", "245", "246", "440","740"};
-            var re = new Regex(this.txtSearch.Text, RegexOptions.IgnoreCase);
+            var re = new Regex(Regex.Escape(this.txtSearch.Text), RegexOptions.IgnoreCase);
             this.dgData.DataSource = r.OrderByDescending(p => re.Matches(p.Title).Count).Where(p => myInClause.Contains(p.Tag)).Select(p => new { p.CatalogId, p.Title, p.Author, p.Publisher, p.PublishLocation, p.PublishYear, p.Subject, p.Edition, p.CoverURL, p.Worksheet_id, p.Worksheet }).Distinct();
             this.dgData.DataBind();
         }
@@ -49,55 +49,9 @@ namespace Lucene
             OracleCommand cmd = new OracleCommand(query, conn);
             cmd.Parameters.Add(new OracleParameter("catalogId", catalogId));
             OracleDataAdapter da = new OracleDataAdapter(cmd);
-            da.Fill(ds);
-            IList<CatalogsModel> data = new List<CatalogsModel>();
-            foreach (DataRow d in ds.Tables[0].Rows)
+            try
             {
-                CatalogsModel item = new CatalogsModel();
-                item.CatalogId = int.Parse(d["CatalogId"].ToString());
-                item.Title = d["Title"].ToString();
-                item.Author = d["Author"].ToString();
-                item.Publisher = d["Publisher"].ToString();
-                item.PublishLocation = d["PublishLocation"].ToString();
-                item.PublishYear = d["PublishYear"].ToString();
-                item.Subject = d["Subject"].ToString();
-                item.Edition = d["Edition"].ToString();
-                item.Worksheet_id = d["Worksheet_id"].ToString();
-                item.Worksheet = d["Worksheet"].ToString();
-                item.CoverURL = d["CoverURL"].ToString();
-                item.RuasId = int.Parse(d["RuasId"].ToString());
-                item.Tag = d["Tag"].ToString();
-                item.Indicator1 = d["Indicator1"].ToString();
-                item.Indicator2 = d["Indicator2"].ToString();
-                item.Value = d["Value"].ToString();
-                item.Sequence = d["Sequence"].ToString();
-                data.Add(item);
-            }
-            LuceneSearch.AddUpdateLuceneIndex(data);
-            da.Dispose();
-            conn.Close();
-            conn.Dispose();
-        }
-
-        private void FullIndex()
-        {
-            LuceneSearch.ClearLuceneIndex();
-            var conStrBuilder = System.Configuration.ConfigurationManager.ConnectionStrings["LuceneConnection"].ConnectionString;
-            OracleConnection conn = new OracleConnection(conStrBuilder);
-            conn.Open();
-            OracleCommand cmdCount = new OracleCommand(@"select count(1) from catalogs c inner join catalog_ruas cr on cr.catalogid = c.id where C.Isopac = 1", conn);
-            var totalDatas = int.Parse(cmdCount.ExecuteScalar().ToString());
-            var limit = 10000;
-            for (int i = 1; i <= totalDatas; i += 10000)
-            {
-                DataTable dt = new DataTable();
-                DataSet ds = new DataSet();
-                // Create DataAdapter load the Data from the Tables  
-                var query = @"select * from (select (select C.Isopac from Catalogs C where C.Id = CR.CatalogId) AS Isopac, (select C.Title from Catalogs C where C.Id = CR.CatalogId) AS Title, (select C.Author from Catalogs C where C.Id = CR.CatalogId) AS Author, (select C.Publikasi from Catalogs C where C.Id = CR.CatalogId) AS Publisher, (select C.PublishLocation from Catalogs C where C.Id = CR.CatalogId) AS PublishLocation, (select C.PublishYear from Catalogs C where C.Id = CR.CatalogId) AS PublishYear, (select C.Subject from Catalogs C where C.Id = CR.CatalogId) AS Subject, (select C.CoverURL from Catalogs C where C.Id = CR.CatalogId) AS CoverURL,(select C.Edition from Catalogs C where C.Id = CR.CatalogId) AS Edition, (select C.Worksheet_Id from Catalogs C where C.Id = CR.CatalogId) AS Worksheet_Id, (SELECT NAME FROM worksheets w WHERE w.ID = (select C.Worksheet_Id from Catalogs C where C.Id = CR.CatalogId)) AS Worksheet, CR.* from (SELECT ROWNUM rnum , Id RuasId , CatalogId , Tag , Indicator1 , Indicator2 , Value , Sequence FROM catalog_ruas) CR  where rnum  BETWEEN " + i + " AND " + limit + ") where isopac = 1";
-                OracleCommand cmd = new OracleCommand(query, conn);
-                OracleDataAdapter da = new OracleDataAdapter(cmd);
-                da.Fill(ds);                
-                
+                da.Fill(ds);
                 IList<CatalogsModel> data = new List<CatalogsModel>();
                 foreach (DataRow d in ds.Tables[0].Rows)
                 {
@@ -122,12 +76,70 @@ namespace Lucene
                     data.Add(item);
                 }
                 LuceneSearch.AddUpdateLuceneIndex(data);
-                limit += 10000;
-                ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "Logs", "console.log('progress : " + i + " - " + ((data.Count < limit) ? data.Count : limit) + " , total data : " + totalDatas + "');", true);
-                da.Dispose();
             }
-            conn.Close();
-            conn.Dispose();
+            finally
+            {
+                da.Dispose();
+                conn.Close();
+                conn.Dispose();
+            }
+        }
+
+        private void FullIndex()
+        {
+            LuceneSearch.ClearLuceneIndex();
+            var conStrBuilder = System.Configuration.ConfigurationManager.ConnectionStrings["LuceneConnection"].ConnectionString;
+            OracleConnection conn = new OracleConnection(conStrBuilder);
+            conn.Open();
+            try
+            {
+                OracleCommand cmdCount = new OracleCommand(@"select count(1) from catalog_ruas", conn);
+                var totalDatas = int.Parse(cmdCount.ExecuteScalar().ToString());
+                var limit = 10000;
+                for (int i = 1; i <= totalDatas; i += 10000)
+                {
+                    DataTable dt = new DataTable();
+                    DataSet ds = new DataSet();
+                    // Create DataAdapter load the Data from the Tables  
+                    var query = @"select * from (select (select C.Isopac from Catalogs C where C.Id = CR.CatalogId) AS Isopac, (select C.Title from Catalogs C where C.Id = CR.CatalogId) AS Title, (select C.Author from Catalogs C where C.Id = CR.CatalogId) AS Author, (select C.Publikasi from Catalogs C where C.Id = CR.CatalogId) AS Publisher, (select C.PublishLocation from Catalogs C where C.Id = CR.CatalogId) AS PublishLocation, (select C.PublishYear from Catalogs C where C.Id = CR.CatalogId) AS PublishYear, (select C.Subject from Catalogs C where C.Id = CR.CatalogId) AS Subject, (select C.CoverURL from Catalogs C where C.Id = CR.CatalogId) AS CoverURL,(select C.Edition from Catalogs C where C.Id = CR.CatalogId) AS Edition, (select C.Worksheet_Id from Catalogs C where C.Id = CR.CatalogId) AS Worksheet_Id, (SELECT NAME FROM worksheets w WHERE w.ID = (select C.Worksheet_Id from Catalogs C where C.Id = CR.CatalogId)) AS Worksheet, CR.* from (SELECT ROWNUM rnum , Id RuasId , CatalogId , Tag , Indicator1 , Indicator2 , Value , Sequence FROM catalog_ruas) CR  where rnum  BETWEEN " + i + " AND " + limit + ") where isopac = 1";
+                    OracleCommand cmd = new OracleCommand(query, conn);
+                    OracleDataAdapter da = new OracleDataAdapter(cmd);
+                    da.Fill(ds);                
+                
+                    IList<CatalogsModel> data = new List<CatalogsModel>();
+                    foreach (DataRow d in ds.Tables[0].Rows)
+                    {
+                        CatalogsModel item = new CatalogsModel();
+                        item.CatalogId = int.Parse(d["CatalogId"].ToString());
+                        item.Title = d["Title"].ToString();
+                        item.Author = d["Author"].ToString();
+                        item.Publisher = d["Publisher"].ToString();
+                        item.PublishLocation = d["PublishLocation"].ToString();
+                        item.PublishYear = d["PublishYear"].ToString();
+                        item.Subject = d["Subject"].ToString();
+                        item.Edition = d["Edition"].ToString();
+                        item.Worksheet_id = d["Worksheet_id"].ToString();
+                        item.Worksheet = d["Worksheet"].ToString();
+                        item.CoverURL = d["CoverURL"].ToString();
+                        item.RuasId = int.Parse(d["RuasId"].ToString());
+                        item.Tag = d["Tag"].ToString();
+                        item.Indicator1 = d["Indicator1"].ToString();
+                        item.Indicator2 = d["Indicator2"].ToString();
+                        item.Value = d["Value"].ToString();
+                        item.Sequence = d["Sequence"].ToString();
+                        data.Add(item);
+                    }
+                    LuceneSearch.AddUpdateLuceneIndex(data);
+                    ScriptManager.RegisterStartupScript(this.Page, this.GetType(), "Logs" + i, "console.log('progress : " + i + " - " + ((totalDatas < limit) ? totalDatas : limit) + " , total data : " + totalDatas + "');", true);
+                    limit += 10000;
+                    da.Dispose();
+                }
+            }
+            finally
+            {
+                conn.Close();
+                conn.Dispose();
+            }
         }
 
         protected void btnFullIndex_Click(object sender, EventArgs e)
@@ -142,7 +154,11 @@ namespace Lucene
 
         protected void btnDeleteIndex_Click(object sender, EventArgs e)
         {
-            LuceneSearch.ClearLuceneIndexRecord(int.Parse(this.txtCatalogId.Text));
+            int catalogId;
+            if (int.TryParse(this.txtCatalogId.Text, out catalogId))
+            {
+                LuceneSearch.ClearLuceneIndexRecord(catalogId);
+            }
         }
         
     }

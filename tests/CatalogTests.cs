@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -11,6 +12,7 @@ using Xunit;
 public class CatalogTests
 {
     private static readonly string IndexPath = Path.Combine(AppContext.BaseDirectory, "../../../../src/App_Data/lucene_index");
+    private static readonly string CatalogPath = Path.Combine(AppContext.BaseDirectory, "../../../../src/App_Data/catalog.db");
     private readonly Site _site = new Site();
 
     private async Task<string> Press(string button, string input = "txtSearch", string text = "")
@@ -26,6 +28,12 @@ public class CatalogTests
         using var dir = FSDirectory.Open(IndexPath);
         using var reader = DirectoryReader.Open(dir);
         return reader.NumDocs;
+    }
+
+    private static void RunSql(string sql)
+    {
+        using var sqlite = Process.Start("sqlite3", new[] { CatalogPath, sql });
+        sqlite.WaitForExit();
     }
 
     [Fact]
@@ -44,6 +52,7 @@ public class CatalogTests
         var page = await Search("pelangi");
         foreach (var cell in new[] { "Laskar Pelangi", "Andrea Hirata", "Bentang Pustaka", "Yogyakarta", "2005", "Monograf" })
             Assert.Contains("<td>" + cell + "</td>", page);
+        Assert.Contains("Lelaki Tua dan Laut", await Search("laut ("));
     }
 
     [Fact]
@@ -51,9 +60,27 @@ public class CatalogTests
     {
         await Press("btnDeleteIndex", "txtCatalogId", "1");
         var page = await Press("btnFullIndex");
-        Assert.Contains("console.log('progress : 1 - 6 , total data : 6');", page);
+        Assert.Contains("console.log('progress : 1 - 8 , total data : 8');", page);
         Assert.Equal(6, IndexedRows());
         Assert.Contains("Laskar Pelangi", await Search("pelangi"));
+    }
+
+    [Fact]
+    public async Task FullIndexReachesRowsPastTheFirstBatch()
+    {
+        // 10000 rows of catalogue 4, not OPAC, push a title row of catalogue 1 into the second batch of 10000.
+        RunSql("WITH RECURSIVE n(i) AS (SELECT 9 UNION ALL SELECT i + 1 FROM n WHERE i < 10008) " +
+            "INSERT INTO catalog_ruas SELECT i, 4, '500', ' ', ' ', 'Catatan', '3' FROM n; " +
+            "INSERT INTO catalog_ruas VALUES (10009, 1, '246', '1', '0', 'Pelangi', '3');");
+        try
+        {
+            await Press("btnFullIndex");
+            Assert.Equal(7, IndexedRows());
+        }
+        finally
+        {
+            RunSql("DELETE FROM catalog_ruas WHERE Id > 8;");
+        }
     }
 
     [Fact]

@@ -71,7 +71,16 @@ namespace Lucene.Class
                 using (var reader = DirectoryReader.Open(dir))
                 {
                     var searcher = new IndexSearcher(reader);
-                    var parsed = new QueryParser(Version, field, new StandardAnalyzer(Version)).Parse(query);
+                    var parser = new QueryParser(Version, field, new StandardAnalyzer(Version));
+                    Query parsed;
+                    try
+                    {
+                        parsed = parser.Parse(query);
+                    }
+                    catch (ParseException)
+                    {
+                        parsed = parser.Parse(QueryParser.Escape(query));
+                    }
                     return searcher.Search(parsed, Math.Max(1, reader.MaxDoc)).ScoreDocs.Select(hit =>
                     {
                         var doc = searcher.Doc(hit.Doc);
