@@ -39,8 +39,8 @@ namespace Lucene
 
         private void AddIndex(string catalogId)
         {
-            var conStrBuilder = System.Configuration.ConfigurationManager.ConnectionStrings["LuceneConnection"].ConnectionString;
-            OracleConnection conn = new OracleConnection(conStrBuilder);
+            var connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["LuceneConnection"].ConnectionString;
+            OracleConnection conn = new OracleConnection(connectionString);
             conn.Open();
             DataTable dt = new DataTable();
             DataSet ds = new DataSet();
@@ -88,8 +88,8 @@ namespace Lucene
         private void FullIndex()
         {
             LuceneSearch.ClearLuceneIndex();
-            var conStrBuilder = System.Configuration.ConfigurationManager.ConnectionStrings["LuceneConnection"].ConnectionString;
-            OracleConnection conn = new OracleConnection(conStrBuilder);
+            var connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["LuceneConnection"].ConnectionString;
+            OracleConnection conn = new OracleConnection(connectionString);
             conn.Open();
             try
             {
