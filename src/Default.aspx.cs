@@ -42,7 +42,6 @@ namespace Lucene
             var connectionString = System.Configuration.ConfigurationManager.ConnectionStrings["LuceneConnection"].ConnectionString;
             OracleConnection conn = new OracleConnection(connectionString);
             conn.Open();
-            DataTable dt = new DataTable();
             DataSet ds = new DataSet();
             // Create DataAdapter load the Data from the Tables  
             var query = @"select * from (select (select C.Isopac from Catalogs C where C.Id = CR.CatalogId) AS Isopac, (select C.Title from Catalogs C where C.Id = CR.CatalogId) AS Title, (select C.Author from Catalogs C where C.Id = CR.CatalogId) AS Author, (select C.Publikasi from Catalogs C where C.Id = CR.CatalogId) AS Publisher, (select C.PublishLocation from Catalogs C where C.Id = CR.CatalogId) AS PublishLocation, (select C.PublishYear from Catalogs C where C.Id = CR.CatalogId) AS PublishYear, (select C.Subject from Catalogs C where C.Id = CR.CatalogId) AS Subject, (select C.CoverURL from Catalogs C where C.Id = CR.CatalogId) AS CoverURL,(select C.Edition from Catalogs C where C.Id = CR.CatalogId) AS Edition, (select C.Worksheet_Id from Catalogs C where C.Id = CR.CatalogId) AS Worksheet_Id, (SELECT NAME FROM worksheets w WHERE w.ID = (select C.Worksheet_Id from Catalogs C where C.Id = CR.CatalogId)) AS Worksheet, CR.* from (SELECT ROWNUM rnum , Id RuasId , CatalogId , Tag , Indicator1 , Indicator2 , Value , Sequence FROM catalog_ruas) CR  ) where CatalogId = :catalogId and isopac = 1";
@@ -98,7 +97,6 @@ namespace Lucene
                 var limit = 10000;
                 for (int i = 1; i <= totalDatas; i += 10000)
                 {
-                    DataTable dt = new DataTable();
                     DataSet ds = new DataSet();
                     // Create DataAdapter load the Data from the Tables  
                     var query = @"select * from (select (select C.Isopac from Catalogs C where C.Id = CR.CatalogId) AS Isopac, (select C.Title from Catalogs C where C.Id = CR.CatalogId) AS Title, (select C.Author from Catalogs C where C.Id = CR.CatalogId) AS Author, (select C.Publikasi from Catalogs C where C.Id = CR.CatalogId) AS Publisher, (select C.PublishLocation from Catalogs C where C.Id = CR.CatalogId) AS PublishLocation, (select C.PublishYear from Catalogs C where C.Id = CR.CatalogId) AS PublishYear, (select C.Subject from Catalogs C where C.Id = CR.CatalogId) AS Subject, (select C.CoverURL from Catalogs C where C.Id = CR.CatalogId) AS CoverURL,(select C.Edition from Catalogs C where C.Id = CR.CatalogId) AS Edition, (select C.Worksheet_Id from Catalogs C where C.Id = CR.CatalogId) AS Worksheet_Id, (SELECT NAME FROM worksheets w WHERE w.ID = (select C.Worksheet_Id from Catalogs C where C.Id = CR.CatalogId)) AS Worksheet, CR.* from (SELECT ROWNUM rnum , Id RuasId , CatalogId , Tag , Indicator1 , Indicator2 , Value , Sequence FROM catalog_ruas) CR  where rnum  BETWEEN " + i + " AND " + limit + ") where isopac = 1";
